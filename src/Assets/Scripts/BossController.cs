@@ -188,6 +188,7 @@ public class BossController : MonoBehaviour {
 		IsNextEnemy = true;
 		if (GameValues.IsEndlessMode) {//endless mode
 			IsDie = false;
+			IsAttack = false;
 			defaultHealth = enemyHealth;
 		}
 	}
