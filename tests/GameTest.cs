@@ -22,10 +22,11 @@ public abstract class GameTest
 		Scenes.Register();
 	}
 
-	// Loads the scene and runs its first frame (Start, FixedUpdate, Update).
+	// Loads the scene and runs its first frames: the objects that Start shows start in the next one.
 	protected static void Load(string scene)
 	{
 		Application.LoadLevel(scene);
+		Host.Frame();
 		Host.Frame();
 		Host.Frame();
 		Assert.Equal(scene, Application.loadedLevelName);
