@@ -48,6 +48,15 @@ public abstract class GameTest
 		Host.Hit(target, attack);
 	}
 
+	// The enemy's dying clip ends (its EnemyDie event), once all that is shown has started; the endless mode answers.
+	protected static void Kill(GameObject enemy)
+	{
+		Host.Frame();
+		enemy.SendMessage("EnemyDie");
+		Host.Frame();
+		Host.Frame();
+	}
+
 	// The player's health, as its bar shows it.
 	protected static float Health() { return Find("healthBar").GetComponent<Image>().rectTransform.offsetMax.x + 500; }
 }
