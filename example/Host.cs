@@ -94,7 +94,7 @@ public static class Host
 		(float time, string method)[] events = clips[was.state];
 		foreach ((float time, string method) e in events.Where(e => e.time > was.time && e.time <= now))
 			animator.gameObject.SendMessage(e.method);
-		if (was.time < events.Last().time && now >= events.Last().time && !holding.Contains(was.state) && animator.state == was.state)
+		if (now >= events.Last().time && !holding.Contains(was.state) && animator.state == was.state)
 			animator.state = "Idle";
 	}
 

@@ -128,7 +128,6 @@ namespace UnityEngine
 	public class AudioClip
 	{
 		public string name;
-		public override string ToString() { return name; }
 	}
 
 	// Remembers what plays: no sound comes out.
@@ -156,7 +155,6 @@ namespace UnityEngine
 		}
 		public static Vector3 operator +(Vector3 a, Vector3 b) { return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z); }
 		public static Vector3 operator *(Vector3 a, float d) { return new Vector3(a.x * d, a.y * d, a.z * d); }
-		public override string ToString() { return "(" + x + ", " + y + ", " + z + ")"; }
 	}
 
 	public struct Vector2
@@ -291,7 +289,7 @@ namespace UnityEngine
 			{
 				if (!b.gameObject.activeSelf || !b.enabled) continue;
 				b.started = true;
-				Engine.Find(b.GetType(), name)?.Invoke(b, null);
+				Find(b.GetType(), name)?.Invoke(b, null);
 			}
 		}
 

@@ -28,7 +28,7 @@ public class FightTests : GameTest
 	}
 
 	[Fact]
-	public void StickmanMovesTurnsJumpsAndShoots()
+	public void StickmanMovesTurnsShootsHitsAndJumps()
 	{
 		Play(1);
 		Find<PlayerController>().ButtonMoveRightDown();
@@ -45,6 +45,10 @@ public class FightTests : GameTest
 		Assert.True(RunUntil(3, () => !Shown("BlueBullet")));
 		Assert.True(Find<PlayerController>().btnShootAttack.interactable);
 		Assert.Equal(63 - 25, Enemy("Enemy1").defaultHealth);
+		Assert.True(RunUntil(4, () => Find("Enemy1").transform.position.x - Player().position.x < 1.6f));
+		Find<PlayerController>().ButtonHandAttack();
+		Assert.True(RunUntil(1, () => Enemy("Enemy1").defaultHealth == 63 - 25 - 20));
+		Run(0.4f);
 
 		Find<PlayerController>().ButtonJump();
 		Run(0.5f);
