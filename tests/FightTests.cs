@@ -6,12 +6,6 @@ using Xunit;
 
 public class FightTests : GameTest
 {
-	static void Play(int level, bool ninja = false)
-	{
-		GameValues.level = level;
-		Load("Level" + level + (ninja ? "A" : ""));
-	}
-
 	static EnemyController Enemy(string name) { return Find(name).GetComponent<EnemyController>(); }
 	static Transform Player() { return Find("Player").transform; }
 

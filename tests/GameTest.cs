@@ -32,6 +32,13 @@ public abstract class GameTest
 		Assert.Equal(scene, Application.loadedLevelName);
 	}
 
+	// A level as the level select loads it.
+	protected static void Play(int level, bool ninja = false)
+	{
+		GameValues.level = level;
+		Load("Level" + level + (ninja ? "A" : ""));
+	}
+
 	protected static GameObject Find(string name) { return Host.Find(name); }
 	protected static T Find<T>() where T : class { return Host.Find<T>(); }
 	protected static string Text(string name) { return Find(name).GetComponent<Text>().text; }

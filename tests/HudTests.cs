@@ -8,10 +8,15 @@ using Xunit;
 
 public class HudTests : GameTest
 {
-	static void Play(int level)
+	// Five bomb hits, each after the last one's safe half second, and the dying clip's end.
+	static void Defeat()
 	{
-		GameValues.level = level;
-		Load("Level" + level);
+		for (int i = 0; i < 5; i++)
+		{
+			Hit(Find("Player"), "BossBomb");
+			Run(0.55f);
+		}
+		Assert.True(RunUntil(2, () => Shown("restartDialog")));
 	}
 
 	static int Stars() { return new[] { "start1", "start2", "start3" }.Count(Shown); }
@@ -52,12 +57,7 @@ public class HudTests : GameTest
 	{
 		Play(1);
 		Find("Enemy1").SetActive(false);
-		for (int i = 0; i < 5; i++)
-		{
-			Hit(Find("Player"), "BossBomb");
-			Run(0.55f);
-		}
-		Assert.True(RunUntil(2, () => Shown("restartDialog")));
+		Defeat();
 		Assert.True(GameValues.PlayerDie && GameValues.IsGameOver);
 		Assert.Equal("DEFEATED", Text("txtTitle"));
 		Assert.Matches(@"^TIME: 00:0\d$", Text("txtCurrentTime"));
@@ -194,12 +194,7 @@ public class HudTests : GameTest
 		Assert.Equal("START", Text("txtLevel"));
 		Kill(Find("Endless0"));
 		Kill(Engine.objects.First(o => o.activeSelf && o.tag == "Enemy"));
-		for (int i = 0; i < 5; i++)
-		{
-			Hit(Find("Player"), "BossBomb");
-			Run(0.55f);
-		}
-		Assert.True(RunUntil(2, () => Shown("restartDialog")));
+		Defeat();
 		Assert.True(GameValues.IsGameOver);
 		Assert.Equal("Enemies Defeated: 2", Text("txtEnemyKilled"));
 		Assert.Equal("Best: 2", Text("txtEnemyBest"));

@@ -5,12 +5,6 @@ using Xunit;
 
 public class RuleTests : GameTest
 {
-	static void Play(int level, bool ninja = false)
-	{
-		GameValues.level = level;
-		Load("Level" + level + (ninja ? "A" : ""));
-	}
-
 	// Each tag's damage, each on a fresh scene so that no hit falls in another's safe half second.
 	static void Table(Action load, Func<GameObject> target, Func<float> health, (string tag, float damage)[] table)
 	{
