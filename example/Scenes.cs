@@ -242,7 +242,7 @@ public static class Scenes
 		nc.rotationAttack = Attack("StickmanNinjaRotate", 4, 2);
 		foreach (GameObject attack in new[] { nc.normalAttack, nc.splashAttack, nc.splash360Attack, nc.rotationAttack })
 			Host.Carry(player, attack);
-		nc.knifeAttack = Attack("StickmanNinjaKnife", 1, 1, true);
+		nc.knifeAttack = Attack("StickmanNinjaKnife", 1, 3, true); // thrown at the player's y + 1.6, it still meets a fighter
 		nc.btnSplashAttack = Btn("btnSplashAttack");
 		nc.btnSplash360Attack = Btn("btnSplash360Attack", false);
 		nc.btnRotateAttack = Btn("btnRotateAttack", false);

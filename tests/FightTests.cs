@@ -89,6 +89,7 @@ public class FightTests : GameTest
 		Assert.True(Shown("StickmanNinjaNormal"));
 		Assert.True(RunUntil(1, () => !Shown("StickmanNinjaNormal")));
 
+		float health = Enemy("Enemy1").defaultHealth;
 		nc.manaPoints = 500;
 		nc.ButtonKnifeAttack();
 		Assert.Equal(390, nc.manaPoints);
@@ -96,6 +97,7 @@ public class FightTests : GameTest
 		Assert.True(Find("StickmanNinjaKnife").transform.position.x > Player().position.x);
 		Assert.True(RunUntil(2, () => !Shown("StickmanNinjaKnife")));
 		Assert.True(nc.btnKnifeAttack.interactable);
+		Assert.Equal(health - 70, Enemy("Enemy1").defaultHealth);
 	}
 
 	[Fact]
