@@ -35,9 +35,9 @@ public static class Program
 		Find<MainMenuController>().GoEnedlessMode();
 		Scene("EndlessMode");
 		Fight(30);
-		Say("the player stops fighting and backs into the left corner, away from the falling health items");
+		Say("the player stops fighting and backs off to x -6.5, where enemies from both sides reach it and the falling health items do not");
 		Find<PlayerController>().ButtonMoveLeftDown();
-		Host.Run(2);
+		Host.Run(10, () => Find<PlayerController>().transform.position.x < -6.5f);
 		Find<PlayerController>().ButtonMoveLeftUp();
 		Host.Run(120, () => Host.Find("restartDialog").activeSelf);
 		Dialog();
