@@ -39,6 +39,13 @@ public abstract class GameTest
 		Load("Level" + level + (ninja ? "A" : ""));
 	}
 
+	// The back key, down for one frame.
+	protected static void Escape()
+	{
+		Input.Press(KeyCode.Escape);
+		Host.Frame();
+	}
+
 	protected static GameObject Find(string name) { return Host.Find(name); }
 	protected static T Find<T>() where T : class { return Host.Find<T>(); }
 	protected static string Text(string name) { return Find(name).GetComponent<Text>().text; }

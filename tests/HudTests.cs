@@ -22,12 +22,6 @@ public class HudTests : GameTest
 	static int Stars() { return new[] { "start1", "start2", "start3" }.Count(Shown); }
 	static UIInGameController Ui() { return Find<UIInGameController>(); }
 
-	static void Escape()
-	{
-		Input.Press(KeyCode.Escape);
-		Host.Frame();
-	}
-
 	[Fact]
 	public void HitsTakeHealthBleedSoundAndLeaveHalfASecondSafe()
 	{

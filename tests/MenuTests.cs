@@ -46,26 +46,22 @@ public class MenuTests : GameTest
 	{
 		Load("MainMenu");
 		string[] buttons = { "btnPlay", "btnEndless", "btnCharacters", "btnSound" };
-		Input.Press(KeyCode.Escape);
-		Host.Frame();
+		Escape();
 		Assert.True(Shown("panelExit") && Shown("blurScreen"));
 		Assert.DoesNotContain(buttons, Shown);
-		Input.Press(KeyCode.Escape);
-		Host.Frame();
+		Escape();
 		Assert.False(Shown("panelExit"));
 		Assert.All(buttons, b => Assert.True(Shown(b)));
 
 		Menu().OpenLevelsPanel();
 		Assert.True(Shown("panelLevels"));
-		Input.Press(KeyCode.Escape);
-		Host.Frame();
+		Escape();
 		Assert.False(Shown("panelLevels") || Shown("panelExit"));
 
 		Menu().OpenCharactersPanel();
 		Menu().OpenStickmanSkills();
 		Assert.True(Shown("panelStickmanSkills") && !Shown("panelCharacters"));
-		Input.Press(KeyCode.Escape);
-		Host.Frame();
+		Escape();
 		Assert.True(Shown("panelCharacters") && !Shown("panelStickmanSkills"));
 		Menu().SelectCharacters();
 		Assert.False(Shown("panelCharactersSelect"));
