@@ -115,5 +115,12 @@ public class RuleTests : GameTest
 		Kill(Find("Boss"));
 		Assert.False(Shown("Boss"));
 		Assert.Equal(3, enemies().Length);
+		// The second place brings each of its three kinds, splash included; after the boss the third brings the bomb enemy too.
+		for (int i = 0; i < 40 && !Shown("Endless6"); i++)
+			Kill(new[] { "Endless2", "Endless4", "Endless5" }.Select(Find).First(o => o.activeSelf));
+		Assert.True(Shown("Endless6"));
+		for (int i = 0; i < 40 && !Shown("Endless8"); i++)
+			Kill(Find(Shown("Boss") ? "Boss" : "Endless7"));
+		Assert.True(Shown("Endless8"));
 	}
 }

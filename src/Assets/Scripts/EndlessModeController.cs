@@ -94,7 +94,7 @@ public class EndlessModeController : MonoBehaviour {
 				if (currentEnemy2.GetComponent<EnemyController>().IsNextEnemy) {//enemy2
 					currentEnemy2.GetComponent<EnemyController>().IsNextEnemy = false;
 					currentEnemy2.SetActive (false);
-					rdEnemies = Random.Range (5, 7);
+					rdEnemies = Random.Range (5, 8);
 					if (rdEnemies == 5) {
 						currentEnemy2 = enemyLaser;
 					}
@@ -138,7 +138,7 @@ public class EndlessModeController : MonoBehaviour {
 					if (currentEnemy3.GetComponent<BossController> ().IsNextEnemy) {//enemy4
 						currentEnemy3.GetComponent<BossController> ().IsNextEnemy = false;
 						currentEnemy3.SetActive (false);
-						rdEnemies = Random.Range (8, maxEnemy);
+						rdEnemies = Random.Range (8, maxEnemy + 1);
 						if (rdEnemies == 8) {
 							currentEnemy3 = enemySplash2;
 						}
