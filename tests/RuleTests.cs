@@ -115,7 +115,7 @@ public class RuleTests : GameTest
 		Kill(Find("Boss"));
 		Assert.False(Shown("Boss"));
 		Assert.Equal(3, enemies().Length);
-		// The second place brings each of its three kinds, splash included; after the boss the third brings the bomb enemy too.
+		// The second place's draw reaches its last kind, the splash enemy; after the boss, the third's reaches the bomb enemy.
 		for (int i = 0; i < 40 && !Shown("Endless6"); i++)
 			Kill(new[] { "Endless2", "Endless4", "Endless5" }.Select(Find).First(o => o.activeSelf));
 		Assert.True(Shown("Endless6"));
