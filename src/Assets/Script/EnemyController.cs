@@ -204,11 +204,11 @@ public class EnemyController : MonoBehaviour
                     {
                         if (transform.rotation.y == 0)
                         {
-                            attackCollider.GetComponent<Rigidbody>().velocity = new Vector3(6 * 2 - 1, 0, 0);
+                            attackCollider.GetComponent<Rigidbody>().velocity = new Vector3(11, 0, 0);
                         }
                         else
                         {
-                            attackCollider.GetComponent<Rigidbody>().velocity = new Vector3(-6 * 2 + 1, 0, 0);
+                            attackCollider.GetComponent<Rigidbody>().velocity = new Vector3(-11, 0, 0);
                         }
                     }
                 }
