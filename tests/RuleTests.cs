@@ -117,7 +117,7 @@ public class RuleTests : GameTest
 		Assert.Equal(3, enemies().Length);
 		// The second place's draw reaches its last kind, the splash enemy; after the boss, the third's reaches the bomb enemy.
 		for (int i = 0; i < 40 && !Shown("Endless6"); i++)
-			Kill(new[] { "Endless2", "Endless4", "Endless5" }.Select(Find).First(o => o.activeSelf));
+			Kill(Find(new[] { "Endless2", "Endless4", "Endless5" }.First(Shown)));
 		Assert.True(Shown("Endless6"));
 		for (int i = 0; i < 40 && !Shown("Endless8"); i++)
 			Kill(Find(Shown("Boss") ? "Boss" : "Endless7"));
